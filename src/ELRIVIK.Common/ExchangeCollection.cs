@@ -1,0 +1,136 @@
+using System;
+using System.Collections.Generic;
+using System.Xml;
+using System.Xml.Serialization;
+using System.Windows.Forms;
+using System.IO;
+
+namespace ELRIVIK.Common
+{
+    [XmlRoot("ExchangeCollection", Namespace = "", IsNullable = false)]
+    public class ExchangeCollection
+    {
+        public static Exchange GetExchange(int exID)
+        {
+            foreach (Exchange ex in Exchanges)
+            {
+                if (ex.EX_ID == exID)
+                {
+                    return ex;
+                }
+            }
+            return null;
+        }
+
+        public static void Report()
+        {
+            string foo = "";
+            foreach (Exchange ex in m_Exchanges)
+            {
+                foo += ex.EX_ID;
+                foo += "\t";
+                foo += ex.ToString();
+                foo += "\t";
+                foo += ex.Abreviation;
+                foo += "\t";
+                foo += ex.MetaStockDirectory;
+                foo += "\t";
+                foo += ex.YahooFormatString;
+                foo += "\n";
+            }
+            MessageBox.Show(foo);
+        }
+
+        private static List<Exchange> m_Exchanges;
+        [XmlArray("Exchanges")]
+        public static List<Exchange> Exchanges
+        {
+            get
+            {
+                if (m_Exchanges == null)
+                {
+                    m_Exchanges = new List<Exchange>();
+                    LoadExchangesFromFile();
+                    if (m_Exchanges.Count == 0)
+                    {
+                        MessageBox.Show("Sorry, the Exchanges.xml file appears to be empty.");
+                    }
+                }
+                return m_Exchanges;
+            }
+        }
+
+        private static bool SaveExchangesToFile()
+        {
+            string strFileName = "Exchanges.xml";
+            bool retVal = false;
+            try
+            {
+                if (System.IO.File.Exists(strFileName))
+                {
+                    System.IO.File.Delete(strFileName);
+                }
+                XmlSerializer s = new XmlSerializer(typeof(List<Exchange>));
+                TextWriter w = new StreamWriter(strFileName);
+                s.Serialize(w, Exchanges);
+                w.Close();
+                retVal = true;
+            }
+            catch (Exception e)
+            {
+                MessageBox.Show(e.Message, "Error loading Exchanges!");
+                retVal = false;
+            }
+            return retVal;
+        }
+
+        private static bool LoadExchangesFromFile()
+        {
+            XmlSerializer reader = new XmlSerializer(typeof(List<Exchange>));
+            if (reader != null)
+            {
+                string sFullPath = @".\Exchanges.xml";
+                if (!File.Exists(sFullPath))
+                {
+                    File.Copy("Exchanges.xml", sFullPath);
+                }
+                if (File.Exists(sFullPath))
+                {
+                    StreamReader file = new System.IO.StreamReader(@"Exchanges.xml");
+                    XmlTextReader xmlFileReader = new XmlTextReader(file);
+                    xmlFileReader.XmlResolver = null;
+                    List<Exchange> lstExchanges;
+                    lstExchanges = (List<Exchange>)reader.Deserialize(xmlFileReader);
+                    xmlFileReader.Close();
+
+                    foreach (Exchange e in lstExchanges)
+                    {
+                        if (m_Exchanges == null)
+                        {
+                            m_Exchanges = new List<Exchange>();
+                        }
+                        //-- we need to check for duplicates
+                        if (m_Exchanges != null)
+                        {
+                            bool isDup = false;
+                            foreach (Exchange dup in m_Exchanges)
+                            {
+                                if (dup.EX_ID == e.EX_ID)
+                                {
+                                    isDup = true;
+                                    break;
+                                }
+                            }
+                            if (!isDup)
+                            {
+                                m_Exchanges.Add(e);
+                            }
+                        }
+                    }
+                    return true;
+                }
+            }
+            return false;
+        }
+    }
+}
