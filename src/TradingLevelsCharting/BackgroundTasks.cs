@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using System.Diagnostics;
+using System.Xml;
 
 namespace ELRIVIK
 {
@@ -32,8 +33,31 @@ namespace ELRIVIK
             }
         }
 
+        /// <summary>
+        /// Asks the message service for the user's report and shows it
+        /// </summary>
         private void ShowReport()
         {
+            try
+            {
+                TLWebXmlMessage request = new TLWebXmlMessage(user, pass);
+                XmlDocument reply = request.GetReply(Program.BaseURL + @"ELRIVIK\Report.php");
+                string title = ELRIVIKUtils.GetXmlNodeContent("Title", reply.DocumentElement, false);
+                string message = ELRIVIKUtils.GetXmlNodeContent("Message", reply.DocumentElement, false);
+                if (message != null && !_shouldStop)
+                {
+                    form.BeginInvoke(new MethodInvoker(delegate
+                    {
+                        PopMsgWnd wnd = new PopMsgWnd();
+                        wnd.SetContent(title, message);
+                        wnd.Show(form);
+                    }));
+                }
+            }
+            catch (Exception)
+            {
+                // no report this time: the service could not be reached or answered badly
+            }
         }
 
         private void RunMetaStockUpdate()

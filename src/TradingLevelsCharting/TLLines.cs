@@ -2,7 +2,6 @@ using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
 using Easychart.Finance.Objects;
-using Easychart.Finance.Win.Studies;
 using Easychart.Finance;
 
 namespace ELRIVIK {

@@ -48,7 +48,7 @@ namespace ELRIVIK
             }
         }
 
-        private void LoadWatchLists()
+        public void LoadWatchLists()
         {
             //Will make default list if there are none
             if(Program.WatchLists.Count == 0)

@@ -100,6 +100,11 @@ namespace ELRIVIK
         {
             get
             {
+                string url = Environment.GetEnvironmentVariable("ELRIVIK_BASE_URL");
+                if (!string.IsNullOrEmpty(url))
+                {
+                    return url;
+                }
                 return @"http:\\updates.example/";
             }
         }

@@ -36,8 +36,8 @@ namespace ELRIVIK
 
         public DrawingToolsBar() : base()
         {
-            InitializeComponent();
             m_toolsPanel = new Panel();
+            InitializeComponent();
             LayoutControls();
         }
 
