@@ -43,7 +43,15 @@ namespace ELRIVIK
 
         void m_chart_ChartChanged(object sender, EventArgs e)
         {
-            BindToCurrentChart();
+            // after the handler that changed the chart has finished (it may note what to select)
+            if (IsHandleCreated)
+            {
+                BeginInvoke(new MethodInvoker(BindToCurrentChart));
+            }
+            else
+            {
+                BindToCurrentChart();
+            }
         }
 
         /// <summary>
