@@ -240,7 +240,15 @@ namespace ELRIVIK.Tests
         /// </summary>
         public static Action<Form> Press(string button)
         {
-            return delegate(Form form) { Click(form, button); };
+            return delegate(Form form) { Later(form, button); };
+        }
+
+        /// <summary>
+        /// Clicks once the handler that called this has returned, so that a dialog the click opens is answered too
+        /// </summary>
+        public static void Later(Form form, string button)
+        {
+            form.BeginInvoke(new MethodInvoker(delegate { Click(form, button); }));
         }
 
         /// <summary>
@@ -251,7 +259,7 @@ namespace ELRIVIK.Tests
             return delegate(Form form)
             {
                 Find<Control>(form, box).Text = text;
-                Click(form, button);
+                Later(form, button);
             };
         }
 
