@@ -83,11 +83,11 @@ namespace ELRIVIK
             AddLevelsButton(AppIconImageIndexes.SUB_MINOR_LEVELS, "Sub-minor trading levels", typeof(SubMinorTradingLevel));
             AddLevelsButton(AppIconImageIndexes.SPECIAL_LEVELS, "Special 72 levels", typeof(SpecialNumbersLevel));
             m_toolBar.Items.Add(new ToolStripSeparator());
-            AddButton(AppIconImageIndexes.LABEL_TL, "Major TL label", delegate { PlaceLabel(new TLIcons()).InitMajorTL(); });
-            AddButton(AppIconImageIndexes.LABEL_ML, "Medium ML label", delegate { PlaceLabel(new TLIcons()).InitMediumTL(); });
-            AddButton(AppIconImageIndexes.LABEL_MTL, "Minor mTL label", delegate { PlaceLabel(new TLIcons()).InitMinorTL(); });
-            AddButton(AppIconImageIndexes.LABEL_SL, "Sub-minor label", delegate { PlaceLabel(new TLIcons()).InitSubMinorTL(); });
-            AddButton(AppIconImageIndexes.LABEL_72, "Special 72 label", delegate { PlaceLabel(new TLIcons()).InitSpecialTL(); });
+            AddLabelButton(AppIconImageIndexes.LABEL_TL, "Major TL label", delegate(TLIcons icon) { icon.InitMajorTL(); });
+            AddLabelButton(AppIconImageIndexes.LABEL_ML, "Medium ML label", delegate(TLIcons icon) { icon.InitMediumTL(); });
+            AddLabelButton(AppIconImageIndexes.LABEL_MTL, "Minor mTL label", delegate(TLIcons icon) { icon.InitMinorTL(); });
+            AddLabelButton(AppIconImageIndexes.LABEL_SL, "Sub-minor label", delegate(TLIcons icon) { icon.InitSubMinorTL(); });
+            AddLabelButton(AppIconImageIndexes.LABEL_72, "Special 72 label", delegate(TLIcons icon) { icon.InitSpecialTL(); });
             m_toolBar.Items.Add(new ToolStripSeparator());
             for (int n = 0; n < 12; n++)
             {
@@ -124,12 +124,16 @@ namespace ELRIVIK
         }
 
         /// <summary>
-        /// The label is placed on the chart at the next click, as its Init method has made it
+        /// A button whose label, made by its Init method, is placed on the chart at the next click
         /// </summary>
-        private TLIcons PlaceLabel(TLIcons icon)
+        private void AddLabelButton(AppIconImageIndexes icon, string tip, Action<TLIcons> init)
         {
-            m_chart.PlaceObject(icon);
-            return icon;
+            AddButton(icon, tip, delegate
+            {
+                TLIcons label = new TLIcons();
+                init(label);
+                m_chart.PlaceObject(label);
+            });
         }
 
         private void ShowBar(TLBar shown)
