@@ -271,7 +271,6 @@ namespace ELRIVIK
                     }
                 }
             }
-            m_chart.Invalidate();
         }
     }
 }
