@@ -296,14 +296,14 @@ namespace ELRIVIK.Tests
         /// </summary>
         public static object Call(object target, string method, params object[] args)
         {
-            Type type = target.GetType();
-            while (type.GetMethod(method, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly) == null)
+            MethodInfo found = null;
+            for (Type type = target.GetType(); found == null; type = type.BaseType)
             {
-                type = type.BaseType;
+                found = type.GetMethod(method, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly);
             }
             try
             {
-                return type.GetMethod(method, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly).Invoke(target, args);
+                return found.Invoke(target, args);
             }
             catch (TargetInvocationException xe)
             {
