@@ -17,6 +17,7 @@ namespace ELRIVIK.Tests
     /// <summary>
     /// One test for each of the program's jobs, through the main window as the program joins its parts
     /// </summary>
+    [Collection("Program")]
     public class JobTests
     {
         private static ChartWinControl ChartOf(Form1 form)

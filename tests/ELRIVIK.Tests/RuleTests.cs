@@ -19,6 +19,7 @@ namespace ELRIVIK.Tests
     /// <summary>
     /// The rules, branches and error paths that the jobs rest on
     /// </summary>
+    [Collection("Program")]
     public class RuleTests
     {
         /// <summary>

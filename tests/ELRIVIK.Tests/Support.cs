@@ -20,6 +20,7 @@ namespace ELRIVIK.Tests
     static class Support
     {
         private static string s_siteUrl;
+        private static Process s_site;
 
         static Support()
         {
@@ -50,8 +51,7 @@ namespace ELRIVIK.Tests
                 int port = FreePort();
                 ProcessStartInfo info = new ProcessStartInfo("python3", "\"" + Path.Combine(RepoRoot, "stubs", "webserver.py") + "\" " + port);
                 info.UseShellExecute = false;
-                Process site = Process.Start(info);
-                AppDomain.CurrentDomain.ProcessExit += delegate { site.Kill(); };
+                s_site = Process.Start(info);
                 for (int i = 0; i < 100 && !Listening(port); i++)
                 {
                     Thread.Sleep(100);
@@ -59,6 +59,17 @@ namespace ELRIVIK.Tests
                 s_siteUrl = "http://127.0.0.1:" + port + "/";
             }
             Environment.SetEnvironmentVariable("ELRIVIK_BASE_URL", s_siteUrl);
+        }
+
+        /// <summary>
+        /// Stops the stand-in web site if UseSite started it
+        /// </summary>
+        public static void StopSite()
+        {
+            if (s_site != null)
+            {
+                s_site.Kill();
+            }
         }
 
         /// <summary>
@@ -314,6 +325,21 @@ namespace ELRIVIK.Tests
         public static object Field(object target, string name)
         {
             return target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
+        }
+    }
+
+    /// <summary>
+    /// The tests run as one collection, so that the stand-in web site is stopped when the run ends
+    /// </summary>
+    [CollectionDefinition("Program")]
+    public class ProgramCollection : ICollectionFixture<ProgramCollection.SiteStopper>
+    {
+        public class SiteStopper : IDisposable
+        {
+            public void Dispose()
+            {
+                Support.StopSite();
+            }
         }
     }
 }

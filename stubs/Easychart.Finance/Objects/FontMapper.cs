@@ -23,7 +23,7 @@ namespace Easychart.Finance.Objects
         }
 
         /// <summary>
-        /// Draws the text in the rectangle with the alignments
+        /// Draws the whole text, neither clipped nor wrapped, placed on the rectangle by the alignments
         /// </summary>
         public void DrawString(string s, Graphics g, RectangleF r)
         {
@@ -32,6 +32,7 @@ namespace Easychart.Finance.Objects
             {
                 format.Alignment = Alignment;
                 format.LineAlignment = LineAlignment;
+                format.FormatFlags = StringFormatFlags.NoClip | StringFormatFlags.NoWrap;
                 g.DrawString(s, TextFont, brush, r, format);
             }
         }

@@ -88,7 +88,7 @@ namespace Easychart.Finance.Objects
         }
 
         /// <summary>
-        /// The object is added where the chart is next clicked, after its public method initMethod (when not null) runs
+        /// The object is added where the price area is next clicked, after its public method initMethod (when not null) runs
         /// </summary>
         public void PlaceObject(BaseObject o, string initMethod)
         {
@@ -127,6 +127,10 @@ namespace Easychart.Finance.Objects
             }
             if (m_placing != null)
             {
+                if (!Chart.PriceArea.Contains(e.X, e.Y))
+                {
+                    return;
+                }
                 BaseObject o = m_placing;
                 m_placing = null;
                 Chart.Cursor = Cursors.Default;

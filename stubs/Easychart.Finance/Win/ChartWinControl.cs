@@ -143,6 +143,18 @@ namespace Easychart.Finance.Win
             using (Brush text = new SolidBrush(skin.TextColor))
             using (Pen frame = new Pen(skin.TextColor), grid = new Pen(skin.GridColor))
             {
+                if (m_bars.Length > 0 && bands.Length > 0)
+                {
+                    Rectangle last = bands[bands.Length - 1];
+                    int count = Math.Max(2, last.Width / 120);
+                    for (int k = 0; k < count; k++)
+                    {
+                        float x = last.Left + last.Width * (k + 0.5f) / count;
+                        string date = DateTime.FromOADate(FromPixel(x, 0).X).ToString("yyyy-MM-dd");
+                        g.DrawLine(grid, x, bands[0].Top, x, last.Bottom);
+                        g.DrawString(date, Font, text, x - g.MeasureString(date, Font).Width / 2, last.Bottom + 2);
+                    }
+                }
                 for (int i = 0; i < bands.Length; i++)
                 {
                     string title = Areas[i].Name;
@@ -180,18 +192,6 @@ namespace Easychart.Finance.Win
                     else
                     {
                         DrawVolume(g, a, skin, text);
-                    }
-                }
-                if (m_bars.Length > 0 && bands.Length > 0)
-                {
-                    Rectangle last = bands[bands.Length - 1];
-                    int count = Math.Max(2, last.Width / 120);
-                    for (int k = 0; k < count; k++)
-                    {
-                        float x = last.Left + last.Width * (k + 0.5f) / count;
-                        string date = DateTime.FromOADate(FromPixel(x, 0).X).ToString("yyyy-MM-dd");
-                        g.DrawLine(grid, x, bands[0].Top, x, last.Bottom);
-                        g.DrawString(date, Font, text, x - g.MeasureString(date, Font).Width / 2, last.Bottom + 2);
                     }
                 }
             }
