@@ -67,15 +67,15 @@ namespace ELRIVIK
 
 						datetimes[index] = DateTime.ParseExact(fields[0], "yyyy-MM-dd H:mm", dateFormat).ToOADate();
 						
-						close[index] = double.Parse(fields[2]);
+						close[index] = double.Parse(fields[2], numberFormat);
 
-						low[index] = double.Parse(fields[3]);
+						low[index] = double.Parse(fields[3], numberFormat);
 
-						high[index] = double.Parse(fields[4]);
+						high[index] = double.Parse(fields[4], numberFormat);
 
-						open[index] = double.Parse(fields[5]);
+						open[index] = double.Parse(fields[5], numberFormat);
 
-						vol[index] = double.Parse(fields[6]);
+						vol[index] = double.Parse(fields[6], numberFormat);
 
 					}
 
@@ -84,8 +84,10 @@ namespace ELRIVIK
 					
 					return provider;
 				}
-				catch
+				catch (Exception xe)
 				{
+					System.Windows.Forms.MessageBox.Show(Code + " can not be loaded.  " + xe.Message);
+					return CommonDataProvider.Empty;
 				}
 			}
 

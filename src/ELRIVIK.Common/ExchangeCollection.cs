@@ -25,7 +25,7 @@ namespace ELRIVIK.Common
         public static void Report()
         {
             string foo = "";
-            foreach (Exchange ex in m_Exchanges)
+            foreach (Exchange ex in Exchanges)
             {
                 foo += ex.EX_ID;
                 foo += "\t";
@@ -71,9 +71,10 @@ namespace ELRIVIK.Common
                     System.IO.File.Delete(strFileName);
                 }
                 XmlSerializer s = new XmlSerializer(typeof(List<Exchange>));
-                TextWriter w = new StreamWriter(strFileName);
-                s.Serialize(w, Exchanges);
-                w.Close();
+                using (TextWriter w = new StreamWriter(strFileName))
+                {
+                    s.Serialize(w, Exchanges);
+                }
                 retVal = true;
             }
             catch (Exception e)
@@ -90,18 +91,24 @@ namespace ELRIVIK.Common
             if (reader != null)
             {
                 string sFullPath = @".\Exchanges.xml";
-                if (!File.Exists(sFullPath))
+                if (!File.Exists(sFullPath) && File.Exists("Exchanges.xml"))
                 {
                     File.Copy("Exchanges.xml", sFullPath);
                 }
-                if (File.Exists(sFullPath))
+                if (File.Exists("Exchanges.xml"))
                 {
                     StreamReader file = new System.IO.StreamReader(@"Exchanges.xml");
                     XmlTextReader xmlFileReader = new XmlTextReader(file);
                     xmlFileReader.XmlResolver = null;
                     List<Exchange> lstExchanges;
-                    lstExchanges = (List<Exchange>)reader.Deserialize(xmlFileReader);
-                    xmlFileReader.Close();
+                    try
+                    {
+                        lstExchanges = (List<Exchange>)reader.Deserialize(xmlFileReader);
+                    }
+                    finally
+                    {
+                        xmlFileReader.Close();
+                    }
 
                     foreach (Exchange e in lstExchanges)
                     {

@@ -24,24 +24,26 @@ namespace ELRIVIK.Common
             {
                 Cursor.Current = Cursors.WaitCursor;
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create( url );
-                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-                if ( response.StatusCode == HttpStatusCode.OK )
+                using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
                 {
-                    StreamReader sr = new StreamReader( response.GetResponseStream() );
-
-					result = this.LoadFromStream( sr );
-					sr.Close();
-
-                    if ( load_subfiles )
+                    if ( response.StatusCode == HttpStatusCode.OK )
                     {
-                        //for each watchlist, loadfromURL
-                        foreach ( WatchListReference watchlist in this)
-                        {
-                            watchlist.LoadFromUrl( url_base );
-                        }
+                        StreamReader sr = new StreamReader( response.GetResponseStream() );
 
-                    }
-				}
+						result = this.LoadFromStream( sr );
+						sr.Close();
+
+                        if ( load_subfiles )
+                        {
+                            //for each watchlist, loadfromURL
+                            foreach ( WatchListReference watchlist in this)
+                            {
+                                watchlist.LoadFromUrl( url_base );
+                            }
+
+                        }
+					}
+                }
             }
             catch ( Exception ex )
             {
@@ -72,46 +74,48 @@ namespace ELRIVIK.Common
 
 				//build files for any that publish flag is true and it has been modified since last write
 				XmlSerializer xSer = new XmlSerializer( typeof( WatchListReferenceCollection ) );
-				TextWriter tw = new StreamWriter( filepath );
-				WatchListReferenceCollection tmp = new WatchListReferenceCollection();
-
-				DateTime publishedOnDate = DateTime.Now;
-
-				foreach ( WatchListReference watchlist in this )
+				bool subfilesWritten = true;
+				using (TextWriter tw = new StreamWriter( filepath ))
 				{
-					if ( publish )
+					WatchListReferenceCollection tmp = new WatchListReferenceCollection();
+
+					DateTime publishedOnDate = DateTime.Now;
+
+					foreach ( WatchListReference watchlist in this )
 					{
-						if ( watchlist.Publish )
+						if ( publish )
 						{
-							//set the published time
-							if ( watchlist.IsDirty() )
+							if ( watchlist.Publish )
 							{
-								watchlist.PublishedOnDate = publishedOnDate;
+								//set the published time
+								if ( watchlist.IsDirty() )
+								{
+									watchlist.PublishedOnDate = publishedOnDate;
+								}
+								tmp.Add( watchlist );
+
+								//save the subfiles here..
+								if ( write_subfiles )
+								{
+									subfilesWritten &= watchlist.WriteToFile( path, publish );
+								}
 							}
+						}
+						else
+						{
 							tmp.Add( watchlist );
 
 							//save the subfiles here..
 							if ( write_subfiles )
 							{
-								watchlist.WriteToFile( path, publish );
+								subfilesWritten &= watchlist.WriteToFile( path, publish );
 							}
 						}
 					}
-					else
-					{
-						tmp.Add( watchlist );
 
-						//save the subfiles here..
-						if ( write_subfiles )
-						{
-							watchlist.WriteToFile( path, publish );
-						}
-					}
+					xSer.Serialize( tw, tmp );
 				}
-
-				xSer.Serialize( tw, tmp );
-				tw.Close();
-				result = true;
+				result = subfilesWritten;
 			}
 			catch ( Exception ex )
 			{
@@ -158,12 +162,14 @@ namespace ELRIVIK.Common
 			{
 				if ( Directory.Exists( path ) && File.Exists( fileName ) )
 				{
-					FileStream fs = new FileStream( fileName, FileMode.Open );
-					StreamReader sr = new StreamReader( fs );
+					using (FileStream fs = new FileStream( fileName, FileMode.Open ))
+					{
+						StreamReader sr = new StreamReader( fs );
 
-					result = this.LoadFromStream( sr );
-					sr.Close();
-					fs.Close();
+						result = this.LoadFromStream( sr );
+						sr.Close();
+						fs.Close();
+					}
 
 					//load subfiles..
 					if ( load_subfiles )
@@ -238,6 +244,7 @@ namespace ELRIVIK.Common
 		object IBindingList.AddNew()
 		{
 			WatchListReference item = new WatchListReference();
+			List.Add( item );
 			return item;
 		}
 
@@ -288,7 +295,7 @@ namespace ELRIVIK.Common
 			{
 				WatchListReference oldCust = (WatchListReference) oldValue;
 				WatchListReference newCust = (WatchListReference) newValue;
-				OnListChanged( new ListChangedEventArgs( ListChangedType.ItemAdded, index ) );
+				OnListChanged( new ListChangedEventArgs( ListChangedType.ItemChanged, index ) );
 			}
 		}
 
@@ -552,10 +559,10 @@ namespace ELRIVIK.Common
                 }
 
                 XmlSerializer xSer = new XmlSerializer(typeof(List<WatchListItem>));
-                TextWriter tw = new StreamWriter(fileName);
-
-                xSer.Serialize(tw, this.m_items);
-                tw.Close();
+                using (TextWriter tw = new StreamWriter(fileName))
+                {
+                    xSer.Serialize(tw, this.m_items);
+                }
                 result = true;
             }
             catch (Exception ex)
@@ -575,13 +582,15 @@ namespace ELRIVIK.Common
             {
                 Cursor.Current = Cursors.WaitCursor;
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
-                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-                if (response.StatusCode == HttpStatusCode.OK)
+                using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
                 {
-                    StreamReader sr = new StreamReader(response.GetResponseStream());
+                    if (response.StatusCode == HttpStatusCode.OK)
+                    {
+                        StreamReader sr = new StreamReader(response.GetResponseStream());
 
-                    result = this.LoadFromStream(sr);
-                    sr.Close();
+                        result = this.LoadFromStream(sr);
+                        sr.Close();
+                    }
                 }
             }
             catch (Exception ex)
@@ -637,12 +646,14 @@ namespace ELRIVIK.Common
             {
                 if (Directory.Exists(path) && IsInFolder(path, fileName) && File.Exists(fileName))
                 {
-                    FileStream fs = new FileStream(fileName, FileMode.Open);
-                    StreamReader sr = new StreamReader(fs);
+                    using (FileStream fs = new FileStream(fileName, FileMode.Open))
+                    {
+                        StreamReader sr = new StreamReader(fs);
 
-                    result = this.LoadFromStream(sr);
-                    sr.Close();
-                    fs.Close();
+                        result = this.LoadFromStream(sr);
+                        sr.Close();
+                        fs.Close();
+                    }
 
                 }
             }

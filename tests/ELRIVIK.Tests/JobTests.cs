@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -43,6 +44,8 @@ namespace ELRIVIK.Tests
             string oldFolder = Application.LocalUserAppDataPath + @"\..\1.0.8.2\";
             Directory.CreateDirectory(oldFolder);
             File.WriteAllText(oldFolder + "Settings.xml", "<Settings UserName=\"old\" Password=\"\"><DataSource Name=\"Yahoo\" /></Settings>");
+            File.WriteAllText(Path.Combine(oldFolder, "Charts.xml"), "<ArrayOfChartProperties />");
+            File.WriteAllText(Program.DataRoot + @"\Charts.xml", "<ArrayOfChartProperties />");
 
             string shown = null;
             string user = null;
@@ -60,8 +63,9 @@ namespace ELRIVIK.Tests
                 }
             };
             timer.Start();
-            typeof(Program).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            List<string> seen = Dialogs(() => typeof(Program).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null));
 
+            Assert.Empty(seen);
             Assert.Equal("CBA.AX MAIN,VOLUME", shown);
             Assert.Equal("old", user);
             Assert.False(Directory.Exists(oldFolder));
@@ -92,7 +96,16 @@ namespace ELRIVIK.Tests
             ResetData();
             WriteBars("TST.AX", new[] { 10.0, 9, 11, 9.5, 1000 }, new[] { 12.0, 10, 12.5, 10, 2000 });
             ChartControl chart = new ChartControl();
-            chart.CurrentSymbol = new Symbol(13, "TST");
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                chart.CurrentSymbol = new Symbol(13, "TST");
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
             ChartWinControl win = Find<ChartWinControl>(chart);
             Assert.Equal(new[] { 10.0, 12.0 }, win.DataProvider["CLOSE"]);
             Assert.Equal(new[] { 9.0, 10.0 }, win.DataProvider["LOW"]);
@@ -391,6 +404,12 @@ namespace ELRIVIK.Tests
             Assert.Equal(new[] { "My Watch List", "ASX Banks", "ASX Miners" }, Program.WatchLists.Select(l => l.Name));
             Assert.Equal(new[] { "BHP", "RIO" }, Program.WatchLists[2].WatchListItems.Select(i => i.Symbol.Code));
             form.Close();
+
+            WatchListReferenceCollection published = new WatchListReferenceCollection();
+            List<ListChangedType> changes = new List<ListChangedType>();
+            published.ListChanged += (sender, e) => changes.Add(e.ListChangedType);
+            Assert.Same(published.AddNew(), published[0]);
+            Assert.Equal(ListChangedType.ItemAdded, changes.Single());
         }
 
         [Fact]

@@ -116,7 +116,7 @@ namespace ELRIVIK.Tests
 
             File.WriteAllText(FormulaHelper.Root + "Data\\BAD.AX.csv", "05/01/2026,0,1,1,1,1,10\n");
             List<string> seen = Dialogs(() => data = new BondTextDataManager().GetData("BAD.AX", 0), Press("OK"));
-            Assert.Equal("BAD.AX can not be loaded.  Please check that you have entered a valid stock code.", seen.Single());
+            Assert.Equal("BAD.AX can not be loaded.  String was not recognized as a valid DateTime.", seen.Single());
             Assert.Equal(0, data.Count);
         }
 
@@ -273,6 +273,11 @@ namespace ELRIVIK.Tests
                 File.WriteAllText("Exchanges.xml", "<ArrayOfExchange />");
                 loaded.SetValue(null, null);
                 List<string> seen = Dialogs(() => Assert.Empty(ExchangeCollection.Exchanges), Press("OK"));
+                Assert.Equal("Sorry, the Exchanges.xml file appears to be empty.", seen.Single());
+
+                File.Delete("Exchanges.xml");
+                loaded.SetValue(null, null);
+                seen = Dialogs(() => Assert.Empty(ExchangeCollection.Exchanges), Press("OK"));
                 Assert.Equal("Sorry, the Exchanges.xml file appears to be empty.", seen.Single());
             }
             finally

@@ -121,13 +121,15 @@ namespace ELRIVIK
                 string charts_fn = Program.DataRoot + @"\Charts.xml";
                 if (File.Exists(charts_fn))
                 {
-                    FileStream fs = new FileStream(charts_fn, FileMode.Open);
-                    if (fs != null)
+                    using (FileStream fs = new FileStream(charts_fn, FileMode.Open))
                     {
-                        XmlTextReader reader = new XmlTextReader(fs);
-                        reader.XmlResolver = null;
-                        m_savedCharts = (List<ChartProperties>)serializer.Deserialize(reader);
-                        reader.Close();
+                        if (fs != null)
+                        {
+                            XmlTextReader reader = new XmlTextReader(fs);
+                            reader.XmlResolver = null;
+                            m_savedCharts = (List<ChartProperties>)serializer.Deserialize(reader);
+                            reader.Close();
+                        }
                     }
                 }
             }
@@ -149,17 +151,19 @@ namespace ELRIVIK
 
                 XmlSerializer serializer = new XmlSerializer(m_savedCharts.GetType());
                 string charts_fn = Program.DataRoot + @"\Charts.xml";
-                FileStream fs = new FileStream(charts_fn, FileMode.OpenOrCreate);
-                if (fs != null)
+                using (FileStream fs = new FileStream(charts_fn, FileMode.OpenOrCreate))
                 {
-                    fs.SetLength(0L);
-                    XmlTextWriter writer = new XmlTextWriter(fs, System.Text.Encoding.UTF8);
-                    serializer.Serialize(writer, SavedCharts);
-                    writer.Close();
-                }
-                else
-                {
-                    MessageBox.Show("Unable to save charts!\nFile could not be opened.");
+                    if (fs != null)
+                    {
+                        fs.SetLength(0L);
+                        XmlTextWriter writer = new XmlTextWriter(fs, System.Text.Encoding.UTF8);
+                        serializer.Serialize(writer, SavedCharts);
+                        writer.Close();
+                    }
+                    else
+                    {
+                        MessageBox.Show("Unable to save charts!\nFile could not be opened.");
+                    }
                 }
             }
             catch (Exception xe)
@@ -203,13 +207,15 @@ namespace ELRIVIK
 
                 if (File.Exists(lists_fn))
                 {
-                    FileStream fs = new FileStream(lists_fn, FileMode.Open);
-                    if (fs != null)
+                    using (FileStream fs = new FileStream(lists_fn, FileMode.Open))
                     {
-                        XmlTextReader reader = new XmlTextReader(fs);
-                        reader.XmlResolver = null;
-                        m_watchLists = (List<WatchList>)serializer.Deserialize(reader);
-                        reader.Close();
+                        if (fs != null)
+                        {
+                            XmlTextReader reader = new XmlTextReader(fs);
+                            reader.XmlResolver = null;
+                            m_watchLists = (List<WatchList>)serializer.Deserialize(reader);
+                            reader.Close();
+                        }
                     }
                 }
             }
@@ -231,17 +237,19 @@ namespace ELRIVIK
 
                 XmlSerializer serializer = new XmlSerializer(m_watchLists.GetType());
                 string lists_fn = Program.DataRoot + @"\WatchLists.xml";
-                FileStream fs = new FileStream(lists_fn, FileMode.OpenOrCreate);
-                if (fs != null)
+                using (FileStream fs = new FileStream(lists_fn, FileMode.OpenOrCreate))
                 {
-                    fs.SetLength(0L);
-                    XmlTextWriter writer = new XmlTextWriter(fs, System.Text.Encoding.UTF8);
-                    serializer.Serialize(writer, WatchLists);
-                    writer.Close();
-                }
-                else
-                {
-                    MessageBox.Show("Unable to save watch lists!\nFile could not be opened.");
+                    if (fs != null)
+                    {
+                        fs.SetLength(0L);
+                        XmlTextWriter writer = new XmlTextWriter(fs, System.Text.Encoding.UTF8);
+                        serializer.Serialize(writer, WatchLists);
+                        writer.Close();
+                    }
+                    else
+                    {
+                        MessageBox.Show("Unable to save watch lists!\nFile could not be opened.");
+                    }
                 }
             }
             catch (Exception xe)
@@ -274,13 +282,15 @@ namespace ELRIVIK
 
                 if (File.Exists(settings_fn))
                 {
-                    FileStream fs = new FileStream(settings_fn, FileMode.Open);
-                    if (fs != null)
+                    using (FileStream fs = new FileStream(settings_fn, FileMode.Open))
                     {
-                        XmlTextReader reader = new XmlTextReader(fs);
-                        reader.XmlResolver = null;
-                        m_settings = (AppSettings)serializer.Deserialize(reader);
-                        reader.Close();
+                        if (fs != null)
+                        {
+                            XmlTextReader reader = new XmlTextReader(fs);
+                            reader.XmlResolver = null;
+                            m_settings = (AppSettings)serializer.Deserialize(reader);
+                            reader.Close();
+                        }
                     }
                 }
             }
@@ -302,17 +312,19 @@ namespace ELRIVIK
 
                 XmlSerializer serializer = new XmlSerializer(m_settings.GetType());
                 string settings_fn = Program.DataRoot + @"\Settings.xml";
-                FileStream fs = new FileStream(settings_fn, FileMode.OpenOrCreate);
-                if (fs != null)
+                using (FileStream fs = new FileStream(settings_fn, FileMode.OpenOrCreate))
                 {
-                    fs.SetLength(0L);
-                    XmlTextWriter writer = new XmlTextWriter(fs, System.Text.Encoding.UTF8);
-                    serializer.Serialize(writer, Settings);
-                    writer.Close();
-                }
-                else
-                {
-                    MessageBox.Show("Unable to save settings file!\nFile could not be opened.");
+                    if (fs != null)
+                    {
+                        fs.SetLength(0L);
+                        XmlTextWriter writer = new XmlTextWriter(fs, System.Text.Encoding.UTF8);
+                        serializer.Serialize(writer, Settings);
+                        writer.Close();
+                    }
+                    else
+                    {
+                        MessageBox.Show("Unable to save settings file!\nFile could not be opened.");
+                    }
                 }
             }
             catch (Exception xe)
@@ -409,7 +421,7 @@ namespace ELRIVIK
                 string old_fol = Application.LocalUserAppDataPath + @"\..\" + from_version + @"\"; ;
                 if (Directory.Exists(old_fol))
                 {
-                    Directory.Delete(old_fol);
+                    Directory.Delete(old_fol, true);
                 }
             }
             catch(Exception xe)
