@@ -102,12 +102,14 @@ namespace ELRIVIK
 
         public void AddArea()
         {
-            UserTextInputDlg dlg = new UserTextInputDlg("Add Area", "Formula:", "VOLUME", "Add", "Cancel",
-                new UserTextInputDlg.VerificationDeligate(VerifyFormulaName));
-            if (dlg.ShowDialog() == DialogResult.OK)
+            using (UserTextInputDlg dlg = new UserTextInputDlg("Add Area", "Formula:", "VOLUME", "Add", "Cancel",
+                new UserTextInputDlg.VerificationDeligate(VerifyFormulaName)))
             {
-                m_chart.Areas.Add(new FormulaArea(dlg.Value.Trim(), 25));
-                OnChartChanged();
+                if (dlg.ShowDialog() == DialogResult.OK)
+                {
+                    m_chart.Areas.Add(new FormulaArea(dlg.Value.Trim(), 25));
+                    OnChartChanged();
+                }
             }
         }
 
@@ -127,12 +129,14 @@ namespace ELRIVIK
                 return;
             }
             FormulaArea area = m_chart.Areas[index];
-            UserTextInputDlg dlg = new UserTextInputDlg("Edit Area", "Formula:", area.Name, "Save", "Cancel",
-                new UserTextInputDlg.VerificationDeligate(VerifyFormulaName));
-            if (dlg.ShowDialog() == DialogResult.OK)
+            using (UserTextInputDlg dlg = new UserTextInputDlg("Edit Area", "Formula:", area.Name, "Save", "Cancel",
+                new UserTextInputDlg.VerificationDeligate(VerifyFormulaName)))
             {
-                area.Name = dlg.Value.Trim();
-                OnChartChanged();
+                if (dlg.ShowDialog() == DialogResult.OK)
+                {
+                    area.Name = dlg.Value.Trim();
+                    OnChartChanged();
+                }
             }
         }
 

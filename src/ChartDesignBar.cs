@@ -58,7 +58,7 @@ namespace ELRIVIK
 			label3.Top = label2.Bottom + 8;
 			label3.Height = cbChartSkin.Height;
 
-			cbBarType.Left = label2.Right + 8;
+			cbBarType.Left = label3.Right + 8;
 			cbBarType.Top = label3.Top;
 
 			btnSaveAs.Top = cbBarType.Bottom + 8;

@@ -68,12 +68,14 @@ namespace ELRIVIK
 
         private void btnFont_Click(object sender, EventArgs e)
         {
-            FontDialog dlg = new FontDialog();
-            dlg.Font = m_font;
-            if (dlg.ShowDialog(this) == DialogResult.OK)
+            using (FontDialog dlg = new FontDialog())
             {
-                m_font = dlg.Font;
-                ShowFont();
+                dlg.Font = m_font;
+                if (dlg.ShowDialog(this) == DialogResult.OK)
+                {
+                    m_font = dlg.Font;
+                    ShowFont();
+                }
             }
         }
     }

@@ -139,20 +139,21 @@ namespace WelneZa.OnlineUtils.HelpBuilder
                 Cursor.Current = Cursors.WaitCursor;
 
                 HttpWebRequest helpDocReq = (HttpWebRequest)WebRequest.Create(url);
-                HttpWebResponse docResponse = (HttpWebResponse)helpDocReq.GetResponse();
-
-                if (docResponse.StatusCode == HttpStatusCode.OK)
+                using (HttpWebResponse docResponse = (HttpWebResponse)helpDocReq.GetResponse())
                 {
-                    StreamReader reader = new StreamReader(docResponse.GetResponseStream());
+                    if (docResponse.StatusCode == HttpStatusCode.OK)
+                    {
+                        StreamReader reader = new StreamReader(docResponse.GetResponseStream());
 
-                    XmlDocument hDoc = new XmlDocument();
-                    hDoc.XmlResolver = null;
-                    hDoc.Load(reader);
+                        XmlDocument hDoc = new XmlDocument();
+                        hDoc.XmlResolver = null;
+                        hDoc.Load(reader);
 
-                    m_document = hDoc;
+                        m_document = hDoc;
 
-                    reader.Close();
-                    success = true;
+                        reader.Close();
+                        success = true;
+                    }
                 }
             }
             catch (Exception e)

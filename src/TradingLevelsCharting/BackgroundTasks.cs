@@ -90,6 +90,7 @@ namespace ELRIVIK
             {
                 MessageBox.Show("The startup command failed with exit code " + script_process.ExitCode.ToString() + ".");
             }
+            script_process.Dispose();
         }
 
         public void RequestStop()

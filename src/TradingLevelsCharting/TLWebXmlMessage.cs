@@ -46,7 +46,7 @@ namespace ELRIVIK
             req = (HttpWebRequest)WebRequest.Create(url);
 
             //convert xml to bytes ready for binary transmission
-            byte[] bytes = ASCIIEncoding.ASCII.GetBytes(doc.InnerXml);
+            byte[] bytes = Encoding.UTF8.GetBytes(doc.InnerXml);
             req.Method = WebRequestMethods.Http.Post;
             req.ContentLength = bytes.Length;
             req.Timeout = 10000; // 10 seconds seems doable, hopefully.
@@ -55,27 +55,39 @@ namespace ELRIVIK
             req.ContentType = @"text/xml; encoding='utf-8'";
             //whack the bytes into the request
             reqStream = req.GetRequestStream();
-            reqStream.Write(bytes, 0, bytes.Length);
-            reqStream.Close();
+            try
+            {
+                reqStream.Write(bytes, 0, bytes.Length);
+            }
+            finally
+            {
+                reqStream.Close();
+            }
 
 
             //Post the request and read any response data from the server
             rsp = (HttpWebResponse)req.GetResponse();
-            if (rsp.StatusCode == HttpStatusCode.OK)
+            try
             {
-                respStream = rsp.GetResponseStream();
-                XmlTextReader xtr = new XmlTextReader(respStream);
-                xtr.XmlResolver = null;
-                XmlDocument xdoc = new XmlDocument();
-                xdoc.Load(xtr);
-                result_doc = xdoc;
-                xtr.Close();
+                if (rsp.StatusCode == HttpStatusCode.OK)
+                {
+                    respStream = rsp.GetResponseStream();
+                    XmlTextReader xtr = new XmlTextReader(respStream);
+                    xtr.XmlResolver = null;
+                    XmlDocument xdoc = new XmlDocument();
+                    xdoc.Load(xtr);
+                    result_doc = xdoc;
+                    xtr.Close();
+                }
             }
-            rsp.Close();
-            reqStream.Close();   //redundant, because we closed reqStream earlier.
-            if (respStream != null)
-                respStream.Close();
-            rsp.Close();
+            finally
+            {
+                rsp.Close();
+                reqStream.Close();   //redundant, because we closed reqStream earlier.
+                if (respStream != null)
+                    respStream.Close();
+                rsp.Close();
+            }
 
             return result_doc;
         }

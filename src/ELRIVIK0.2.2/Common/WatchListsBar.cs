@@ -44,7 +44,7 @@ namespace ELRIVIK
 
             if ( firstLeaf != null)
             {
-                firstLeaf.Space = 100;
+                ActiveWatchList = 0;
             }
         }
 
@@ -316,14 +316,15 @@ namespace ELRIVIK
             {
                 possibleName = m_searchResult.Name;
             }
-            UserTextInputDlg dlg = new UserTextInputDlg("New Watch List Stock", "Name:",
-                possibleName, "Save", "Cancel", new UserTextInputDlg.VerificationDeligate(VerifyWatchListItemName));
-
-            if (dlg.ShowDialog() == DialogResult.OK)
+            using (UserTextInputDlg dlg = new UserTextInputDlg("New Watch List Stock", "Name:",
+                possibleName, "Save", "Cancel", new UserTextInputDlg.VerificationDeligate(VerifyWatchListItemName)))
             {
-                sName = dlg.Value.Trim();     
-                Common.WatchListItem item = new Common.WatchListItem(sName, new Common.Symbol(exchangeID, sCode), sChart);
-                InsertIntoCurrentWatchList(item);
+                if (dlg.ShowDialog() == DialogResult.OK)
+                {
+                    sName = dlg.Value.Trim();     
+                    Common.WatchListItem item = new Common.WatchListItem(sName, new Common.Symbol(exchangeID, sCode), sChart);
+                    InsertIntoCurrentWatchList(item);
+                }
             }
         }
 
@@ -375,7 +376,7 @@ namespace ELRIVIK
 
             m_lists.Width = gbCurrentStock.Width;
 
-            m_lists.Height = this.Bottom - (this.LogoBox.Height + gbCurrentStock.Height + 32 + btnAddGroup.Height);
+            m_lists.Height = this.Height - (this.LogoBox.Height + gbCurrentStock.Height + 32 + btnAddGroup.Height);
 
             btnAddGroup.Top = m_lists.Bottom + 8;
             btnDeleteGroup.Top = btnAddGroup.Top;
@@ -413,17 +414,18 @@ namespace ELRIVIK
        
         private void btnAddGroup_Click(object sender, EventArgs e)
         {                        
-            UserTextInputDlg dlg = new UserTextInputDlg("New Watch List", "Name:",
-                "My Watch List", "Create", "Cancel", new UserTextInputDlg.VerificationDeligate(VerifyWatchListName));
+            using (UserTextInputDlg dlg = new UserTextInputDlg("New Watch List", "Name:",
+                "My Watch List", "Create", "Cancel", new UserTextInputDlg.VerificationDeligate(VerifyWatchListName)))
+            {
+                if (dlg.ShowDialog() == DialogResult.OK)
+                {                
+                    ChartProperties chartProperties = new ChartProperties();
 
-            if (dlg.ShowDialog() == DialogResult.OK)
-            {                
-                ChartProperties chartProperties = new ChartProperties();
-
-                Common.WatchList group = new Common.WatchList(dlg.Value.Trim());
-                Program.WatchLists.Add(group);
-                AddWatchList(group);
-            }            
+                    Common.WatchList group = new Common.WatchList(dlg.Value.Trim());
+                    Program.WatchLists.Add(group);
+                    AddWatchList(group);
+                }            
+            }
         }
 
         private bool VerifyWatchListName(string name)
@@ -669,20 +671,21 @@ namespace ELRIVIK
         {
             if (Program.Settings.DataSource.Name == "MetaStock")
             {
-                Common.FindStockDlg dlg = new Common.FindStockDlg (
-                    Program.Settings.DataSource.BaseDirectory, false);
-
-                if (dlg.ShowDialog() == DialogResult.OK)
+                using (Common.FindStockDlg dlg = new Common.FindStockDlg (
+                    Program.Settings.DataSource.BaseDirectory, false))
                 {
-                    m_searchResult = dlg.SelectedSymbol;
+                    if (dlg.ShowDialog() == DialogResult.OK)
+                    {
+                        m_searchResult = dlg.SelectedSymbol;
 
-                    if (m_searchResult != null )
-                    {                        
-                        cbExchange.SelectedItem = Common.ExchangeCollection.GetExchange(m_searchResult.Symbol.ExchangeID);
-                        tbCode.Text = m_searchResult.Symbol.Code;
-                        m_chart.CurrentSymbol = m_searchResult.Symbol;                        
-                    }
-                }                
+                        if (m_searchResult != null )
+                        {                        
+                            cbExchange.SelectedItem = Common.ExchangeCollection.GetExchange(m_searchResult.Symbol.ExchangeID);
+                            tbCode.Text = m_searchResult.Symbol.Code;
+                            m_chart.CurrentSymbol = m_searchResult.Symbol;                        
+                        }
+                    }                
+                }
             }
         }
     }

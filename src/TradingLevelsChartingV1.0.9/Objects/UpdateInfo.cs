@@ -28,26 +28,27 @@ namespace ELRIVIK
         System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
         HttpWebRequest request = (HttpWebRequest) WebRequest.Create(version_url);
         request.Timeout = 10000;// 10 second timeout ..
-        HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-        
-        if(response.StatusCode == HttpStatusCode.OK)
+        using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
         {
-          // parse the version-info page - which has the structure ..
-          // Version
-          // Release Date
-          StreamReader sr = new StreamReader(response.GetResponseStream());
-          string version , release_time;
+          if(response.StatusCode == HttpStatusCode.OK)
+          {
+            // parse the version-info page - which has the structure ..
+            // Version
+            // Release Date
+            StreamReader sr = new StreamReader(response.GetResponseStream());
+            string version , release_time;
           
-          // read version ..
-          version = sr.ReadLine();
-          // read release date ..
-          release_time = sr.ReadLine();
+            // read version ..
+            version = sr.ReadLine();
+            // read release date ..
+            release_time = sr.ReadLine();
           
-          System.IFormatProvider culture = new System.Globalization.CultureInfo("en-AU", false);
-          DateTime val = DateTime.Parse(release_time,culture);
-          m_releaseTime = val;
-          m_version = new System.Version(version);
-          gotten = true;
+            System.IFormatProvider culture = new System.Globalization.CultureInfo("en-AU", false);
+            DateTime val = DateTime.Parse(release_time,culture);
+            m_releaseTime = val;
+            m_version = new System.Version(version);
+            gotten = true;
+          }
         }
       }
       catch(Exception e)
@@ -119,8 +120,10 @@ namespace ELRIVIK
     /// <param name="force"></param>
     public void DoUpdate(UpdateInfo info, bool force)
     {
-      ELRIVIKUpdateDlg dlg = new ELRIVIKUpdateDlg(info , force);
-      dlg.ShowDialog();
+      using (ELRIVIKUpdateDlg dlg = new ELRIVIKUpdateDlg(info , force))
+      {
+        dlg.ShowDialog();
+      }
     }
 
     /// <summary>

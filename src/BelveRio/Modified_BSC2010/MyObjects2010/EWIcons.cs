@@ -68,11 +68,13 @@ namespace ELRIVIK
         public override void Edit()
         {
             base.Edit();
-            EditEWIconDlg dlg = new EditEWIconDlg(this, m_captions);
-            if (dlg.ShowDialog() == DialogResult.OK)
+            using (EditEWIconDlg dlg = new EditEWIconDlg(this, m_captions))
             {
-                m_text = m_captions[dlg.NewText];
-                labelFont.TextFont = dlg.NewFont;
+                if (dlg.ShowDialog() == DialogResult.OK)
+                {
+                    m_text = m_captions[dlg.NewText];
+                    labelFont.TextFont = dlg.NewFont;
+                }
             }
         }
 
@@ -251,6 +253,10 @@ namespace ELRIVIK
             catch
             {
             }
+            finally
+            {
+                gp.Dispose();
+            }
             return new PointF[0];
         }
 
@@ -278,7 +284,10 @@ namespace ELRIVIK
             AllPoints = CalcPoint();
             try
             {
-                g.FillPolygon(this.BackBrush.GetBrush(), this.AllPoints);
+                using (Brush back = this.BackBrush.GetBrush())
+                {
+                    g.FillPolygon(back, this.AllPoints);
+                }
                 TextRenderingHint temp = g.TextRenderingHint;
                 g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
                 this.LabelFont.DrawString(this.Text, g, this.GetMaxRect());

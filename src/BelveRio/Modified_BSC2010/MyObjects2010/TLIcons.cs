@@ -127,11 +127,13 @@ namespace ELRIVIK
         public override void Edit()
         {
             base.Edit();
-            EditTLIconDlg dlg = new EditTLIconDlg(this);
-            if (dlg.ShowDialog()==DialogResult.OK)
+            using (EditTLIconDlg dlg = new EditTLIconDlg(this))
             {
-                m_text = dlg.NewText;
-                labelFont.TextFont = dlg.NewFont;
+                if (dlg.ShowDialog()==DialogResult.OK)
+                {
+                    m_text = dlg.NewText;
+                    labelFont.TextFont = dlg.NewFont;
+                }
             }
         }
      
@@ -337,12 +339,18 @@ namespace ELRIVIK
             {
                 PointF[] pfs2 = (PointF[])pfs.Clone();
                 OffsetPoint(pfs2, ShadowWidth, ShadowWidth);
-                g.FillPolygon(new SolidBrush(Color.FromArgb(256 / 4, Color.Black)), pfs2);
+                using (SolidBrush shadow = new SolidBrush(Color.FromArgb(256 / 4, Color.Black)))
+                {
+                    g.FillPolygon(shadow, pfs2);
+                }
             }
 
             if (BackBrush.Color != Color.Empty)
             {
-                g.FillPolygon(BackBrush.GetBrush(GetMaxRect()), pfs);
+                using (Brush back = BackBrush.GetBrush(GetMaxRect()))
+                {
+                    g.FillPolygon(back, pfs);
+                }
             }
             TextRenderingHint temp = g.TextRenderingHint;
             g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;

@@ -91,7 +91,7 @@ namespace ELRIVIK
             if (m_propGrid != null)
             {
                 m_propGrid.Location = new Point(8, m_toolsPanel.Bottom + 8);
-                m_propGrid.Size = new Size(this.Width - 16, this.Bottom - (LogoBox.Height + m_toolsPanel.Height + 24));
+                m_propGrid.Size = new Size(this.Width - 16, this.Height - (LogoBox.Height + m_toolsPanel.Height + 24));
             }
         }
 
