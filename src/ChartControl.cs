@@ -36,7 +36,7 @@ namespace ELRIVIK
             m_chart.Dock = DockStyle.Fill;
             m_chart.DataManager = new BondTextDataManager();
             Controls.Add(m_chart);
-            ApplyChartProperites(DefaultChartProperties);
+            ApplyChartProperties(DefaultChartProperties);
         }
 
         public void OnChartTemplatesChanged()
@@ -103,7 +103,7 @@ namespace ELRIVIK
         public void AddArea()
         {
             using (UserTextInputDlg dlg = new UserTextInputDlg("Add Area", "Formula:", "VOLUME", "Add", "Cancel",
-                new UserTextInputDlg.VerificationDeligate(VerifyFormulaName)))
+                new UserTextInputDlg.VerificationDelegate(VerifyFormulaName)))
             {
                 if (dlg.ShowDialog() == DialogResult.OK)
                 {
@@ -130,7 +130,7 @@ namespace ELRIVIK
             }
             FormulaArea area = m_chart.Areas[index];
             using (UserTextInputDlg dlg = new UserTextInputDlg("Edit Area", "Formula:", area.Name, "Save", "Cancel",
-                new UserTextInputDlg.VerificationDeligate(VerifyFormulaName)))
+                new UserTextInputDlg.VerificationDelegate(VerifyFormulaName)))
             {
                 if (dlg.ShowDialog() == DialogResult.OK)
                 {
@@ -203,7 +203,7 @@ namespace ELRIVIK
             props.BarType = BarType.ToString();
         }
 
-        public void ApplyChartProperites(ChartProperties props)
+        public void ApplyChartProperties(ChartProperties props)
         {
             string[] shares = props.AreaPercents.Split(';');
             m_chart.Areas.Clear();

@@ -26,7 +26,7 @@ namespace ELRIVIK
 		private System.Windows.Forms.Label label3;
 		private System.Windows.Forms.ComboBox cbBarType;
 
-		private int m_chartAreaSelectionIndes;
+		private int m_chartAreaSelectionIndex;
 
 		/// <summary>
 		/// Clean up any resources being used.

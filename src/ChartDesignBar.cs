@@ -153,9 +153,9 @@ namespace ELRIVIK
 				{
 					chartAreas.Items.Add(name);
 				}
-				if (m_chartAreaSelectionIndes >= 0 && m_chartAreaSelectionIndes < chartAreas.Items.Count)
+				if (m_chartAreaSelectionIndex >= 0 && m_chartAreaSelectionIndex < chartAreas.Items.Count)
 				{
-					chartAreas.SelectedIndex = m_chartAreaSelectionIndes;
+					chartAreas.SelectedIndex = m_chartAreaSelectionIndex;
 				}
 
 				cbChartSkin.SelectedIndex = cbChartSkin.FindString(m_chart.Skin);
@@ -210,7 +210,7 @@ namespace ELRIVIK
 				int index = chartAreas.SelectedIndex;
 				if (m_chart.ShiftAreaUp(index))
 				{
-					m_chartAreaSelectionIndes = index - 1;
+					m_chartAreaSelectionIndex = index - 1;
 				}
 			}
 		}
@@ -221,7 +221,7 @@ namespace ELRIVIK
 				int index = chartAreas.SelectedIndex;
 				if (m_chart.ShiftAreaDown(index))
 				{
-					m_chartAreaSelectionIndes = index + 1;
+					m_chartAreaSelectionIndex = index + 1;
 				}
 			}
 		}
@@ -262,7 +262,7 @@ namespace ELRIVIK
 
 		private void btnSaveAs_Click(object sender, EventArgs e)
 		{
-			UserTextInputDlg nameDlg = new UserTextInputDlg("Save Chart", "Name:", "MyChart", "Save", "Cancel", new UserTextInputDlg.VerificationDeligate(VerifyChatName)); 
+			UserTextInputDlg nameDlg = new UserTextInputDlg("Save Chart", "Name:", "MyChart", "Save", "Cancel", new UserTextInputDlg.VerificationDelegate(VerifyChartName)); 
 
 			if (nameDlg.ShowDialog() == DialogResult.OK)
 			{
@@ -274,7 +274,7 @@ namespace ELRIVIK
 			}
 		}
 
-		private bool VerifyChatName(string name)
+		private bool VerifyChartName(string name)
 		{
 			bool bIsValid = false;
 			bool bIsTaken = false;
@@ -282,8 +282,8 @@ namespace ELRIVIK
 			name = name.Trim();
 			if (name.Length > 0)
 			{
-				string patern = @"^[a-zA-Z0-9 _-]*$";
-				System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(patern);
+				string pattern = @"^[a-zA-Z0-9 _-]*$";
+				System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(pattern);
 				if (regex.IsMatch(name))
 				{
 					foreach (ChartProperties props in Program.SavedCharts)
@@ -315,7 +315,7 @@ namespace ELRIVIK
 			int index = lbCharts.SelectedIndex;
 			if (index >= 0 && index < Program.SavedCharts.Count)
 			{
-				m_chart.ApplyChartProperites(Program.SavedCharts[index]);
+				m_chart.ApplyChartProperties(Program.SavedCharts[index]);
 			}
 		}
 

@@ -9,16 +9,16 @@ namespace ELRIVIK
     /// </summary>
     public class UserTextInputDlg : Form
     {
-        public delegate bool VerificationDeligate(string value);
+        public delegate bool VerificationDelegate(string value);
 
-        private VerificationDeligate m_verify;
+        private VerificationDelegate m_verify;
         private Label lbPrompt;
         private TextBox tbValue;
         private Button btnOK;
         private Button btnCancel;
 
         public UserTextInputDlg(string title, string label, string defaultValue, string okText,
-                                string cancelText, VerificationDeligate verify)
+                                string cancelText, VerificationDelegate verify)
         {
             m_verify = verify;
             InitializeComponent();

@@ -226,11 +226,11 @@ namespace ELRIVIK
 
                 if (chartIndex >= 0 && chartIndex < Program.SavedCharts.Count)
                 {
-                    m_chart.ApplyChartProperites(Program.SavedCharts[chartIndex]);
+                    m_chart.ApplyChartProperties(Program.SavedCharts[chartIndex]);
                 }
                 else if (item.Chart == null)
                 {
-                    m_chart.ApplyChartProperites(m_chart.DefaultChartProperties);
+                    m_chart.ApplyChartProperties(m_chart.DefaultChartProperties);
                 }
             }
         }
@@ -317,7 +317,7 @@ namespace ELRIVIK
                 possibleName = m_searchResult.Name;
             }
             using (UserTextInputDlg dlg = new UserTextInputDlg("New Watch List Stock", "Name:",
-                possibleName, "Save", "Cancel", new UserTextInputDlg.VerificationDeligate(VerifyWatchListItemName)))
+                possibleName, "Save", "Cancel", new UserTextInputDlg.VerificationDelegate(VerifyWatchListItemName)))
             {
                 if (dlg.ShowDialog() == DialogResult.OK)
                 {
@@ -357,7 +357,7 @@ namespace ELRIVIK
 
             if (chartIndex >= 0 && chartIndex < Program.SavedCharts.Count)
             {
-                m_chart.ApplyChartProperites(Program.SavedCharts[chartIndex]);
+                m_chart.ApplyChartProperties(Program.SavedCharts[chartIndex]);
             }
         }
 
@@ -415,7 +415,7 @@ namespace ELRIVIK
         private void btnAddGroup_Click(object sender, EventArgs e)
         {                        
             using (UserTextInputDlg dlg = new UserTextInputDlg("New Watch List", "Name:",
-                "My Watch List", "Create", "Cancel", new UserTextInputDlg.VerificationDeligate(VerifyWatchListName)))
+                "My Watch List", "Create", "Cancel", new UserTextInputDlg.VerificationDelegate(VerifyWatchListName)))
             {
                 if (dlg.ShowDialog() == DialogResult.OK)
                 {                

@@ -158,7 +158,7 @@ namespace ELRIVIK.Tests
             Assert.Equal("Weekly", watchCharts.Items.Cast<string>().Single());
 
             ChartControl control = Find<ChartControl>(form);
-            control.ApplyChartProperites(control.DefaultChartProperties);
+            control.ApplyChartProperties(control.DefaultChartProperties);
             Assert.Equal(StockRenderType.Candle, chart.StockRenderType);
             templates.SelectedIndex = 0;
             Assert.Equal("Black Week1 OHLCBars", chart.Skin + " " + chart.Cycle + " " + chart.StockRenderType);
@@ -209,7 +209,7 @@ namespace ELRIVIK.Tests
                 Dialogs(() => Click(watch, "btnSave"), Enter("tbValue", stock + " bank", "btnOK"));
             }
             Assert.Equal(new[] { "WBC bank (WBC)", "NAB bank (NAB)" }, Program.WatchLists[1].WatchListItems.Select(i => i.ToString()));
-            chart.ApplyChartProperites(chart.DefaultChartProperties);
+            chart.ApplyChartProperties(chart.DefaultChartProperties);
 
             ToolButton(form, "Next stock").PerformClick();
             Assert.Equal("WBC Ocean", chart.CurrentSymbol.Code + " " + chart.Skin);
