@@ -25,7 +25,7 @@ namespace ELRIVIK
         {
             this.SuspendLayout();
             // 
-            // TLBar
+            // DrawingToolsBar
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;

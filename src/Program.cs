@@ -54,16 +54,16 @@ namespace ELRIVIK
                 Application.SetCompatibleTextRenderingDefault(false);
                 //Need to check if current version is up to date
                 UpdateInfo upinfo = CheckVersion();
-                bool fu = false;
+                bool forceUpdate = false;
                 if (upinfo.Good)
                 {
                     if (upinfo.IsUpdateAvailable())
                     {
-                        fu = upinfo.ForceUpdate();
-                        upinfo.DoUpdate(upinfo, fu);
+                        forceUpdate = upinfo.ForceUpdate();
+                        upinfo.DoUpdate(upinfo, forceUpdate);
                     }
                 }
-                if (!fu)
+                if (!forceUpdate)
                 {
                     Application.Run(new Form1());
                 }                
@@ -418,7 +418,7 @@ namespace ELRIVIK
                 MoveFile(from_version, "WatchLists.xml");
                 MoveFile(from_version, "Exchanges.xml");
                 MoveDirectory(from_version, "Cache");
-                string old_fol = Application.LocalUserAppDataPath + @"\..\" + from_version + @"\"; ;
+                string old_fol = Application.LocalUserAppDataPath + @"\..\" + from_version + @"\";
                 if (Directory.Exists(old_fol))
                 {
                     Directory.Delete(old_fol, true);
@@ -439,25 +439,25 @@ namespace ELRIVIK
             string old_fol = Application.LocalUserAppDataPath + @"\..\" + old_version + @"\";
             if (Directory.Exists(old_fol))
             {
-                string o_settings_fn = old_fol + file;
-                string n_settings_fn = Application.LocalUserAppDataPath + @"\" + file;
-                if (File.Exists(o_settings_fn) && !File.Exists(n_settings_fn))
+                string old_path = old_fol + file;
+                string new_path = Application.LocalUserAppDataPath + @"\" + file;
+                if (File.Exists(old_path) && !File.Exists(new_path))
                 {
-                    File.Move(o_settings_fn, n_settings_fn);
+                    File.Move(old_path, new_path);
                 }
             }
         }
 
-        public static void MoveDirectory(string old_version, string file)
+        public static void MoveDirectory(string old_version, string folder)
         {
             string old_fol = Application.LocalUserAppDataPath + @"\..\" + old_version + @"\";
             if (Directory.Exists(old_fol))
             {
-                string o_settings_fn = old_fol + file;
-                string n_settings_fn = Application.LocalUserAppDataPath + @"\" + file;
-                if (Directory.Exists(o_settings_fn) && !Directory.Exists(n_settings_fn))
+                string old_path = old_fol + folder;
+                string new_path = Application.LocalUserAppDataPath + @"\" + folder;
+                if (Directory.Exists(old_path) && !Directory.Exists(new_path))
                 {
-                    Directory.Move(o_settings_fn, n_settings_fn);
+                    Directory.Move(old_path, new_path);
                 }
             }
         }

@@ -24,21 +24,21 @@ namespace ELRIVIK.Common
 
         public static void Report()
         {
-            string foo = "";
+            string report = "";
             foreach (Exchange ex in Exchanges)
             {
-                foo += ex.EX_ID;
-                foo += "\t";
-                foo += ex.ToString();
-                foo += "\t";
-                foo += ex.Abreviation;
-                foo += "\t";
-                foo += ex.MetaStockDirectory;
-                foo += "\t";
-                foo += ex.YahooFormatString;
-                foo += "\n";
+                report += ex.EX_ID;
+                report += "\t";
+                report += ex.ToString();
+                report += "\t";
+                report += ex.Abreviation;
+                report += "\t";
+                report += ex.MetaStockDirectory;
+                report += "\t";
+                report += ex.YahooFormatString;
+                report += "\n";
             }
-            MessageBox.Show(foo);
+            MessageBox.Show(report);
         }
 
         private static List<Exchange> m_Exchanges;
