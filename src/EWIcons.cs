@@ -136,8 +136,7 @@ namespace ELRIVIK
                 }
                 else
                 {
-                    string temp2 = "";
-                    temp2 = m_text;
+                    string temp2 = m_text;
                     if (m_ewType == 1 || m_ewType == 4 || m_ewType == 7 || m_ewType == 10)
                     {
                         temp2 = "(" + m_text + ")";
@@ -181,7 +180,7 @@ namespace ELRIVIK
                 backBrush.Color = TLColors.color_medTLGrey;
                 labelFont.Alignment = StringAlignment.Center;
                 backBrush.BrushStyle = BrushMapperStyle.Solid;
-                labelFont.TextBrush.Color = Color.White; ;
+                labelFont.TextBrush.Color = Color.White;
             }
             else if (m_ewType == 4 || m_ewType == 5)
             {
@@ -240,15 +239,14 @@ namespace ELRIVIK
 
             PointF[] pts = ToPoints(ControlPoints);
             SizeF size = this.labelFont.Measure(Manager.FormGraphics, "(V)");
-            this.m_radius = (float)(System.Math.Sqrt((double)(size.Height * size.Height + size.Width * size.Width)) / 2d);
+            this.m_radius = (float)(System.Math.Sqrt(size.Height * size.Height + size.Width * size.Width) / 2d);
             this.m_radius = this.m_radius - 7f;
             try
             {
-                gp.AddArc(pts[0].X - m_radius, pts[0].Y - m_radius, (float)(m_radius * 2f), (float)(m_radius * 2f), 0, 360);
+                gp.AddArc(pts[0].X - m_radius, pts[0].Y - m_radius, m_radius * 2f, m_radius * 2f, 0, 360);
                 gp.Flatten();
 
-                PointF[] pts2 = gp.PathPoints;
-                return pts2;
+                return gp.PathPoints;
             }
             catch
             {

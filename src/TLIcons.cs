@@ -17,9 +17,8 @@ namespace ELRIVIK
     {
         public override ObjectInit[] RegObject()
         {
-            ObjectInit[] tmp = new ObjectInit[] {
+            return new ObjectInit[] {
             new ObjectInit("TLIcons",typeof (TLIcons),null,"Custom","TLIcon")};
-            return tmp;
         }
 
         public enum TLType { Major, Medium, Minor, SubMinor, Special };

@@ -26,7 +26,8 @@ namespace ELRIVIK
         }
 
         private string Build()
-        {String xmlstr = "<xform><instance>";
+        {
+            string xmlstr = "<xform><instance>";
             xmlstr += ELRIVIKUtils.PackXmlNode("UserName", m_username);
             xmlstr += ELRIVIKUtils.PackXmlNode("Password", m_password);
 			xmlstr += m_data;

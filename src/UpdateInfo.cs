@@ -44,8 +44,7 @@ namespace ELRIVIK
             release_time = sr.ReadLine();
           
             System.IFormatProvider culture = new System.Globalization.CultureInfo("en-AU", false);
-            DateTime val = DateTime.Parse(release_time,culture);
-            m_releaseTime = val;
+            m_releaseTime = DateTime.Parse(release_time,culture);
             m_version = new System.Version(version);
             gotten = true;
           }

@@ -114,7 +114,7 @@ namespace ELRIVIK
             btnDeleteStock.ImageIndex = 9;
 
             btnSearch.ImageList = Program.AppIcons;
-            btnSearch.ImageIndex = 6;            
+            btnSearch.ImageIndex = (int)AppIconImageIndexes.WATCH;            
 
             m_lists.Location = new System.Drawing.Point(8, gbCurrentStock.Bottom + 8);
         }
@@ -128,8 +128,7 @@ namespace ELRIVIK
         {
             if(m_chart != null)
             {
-                string sCode = m_chart.CurrentSymbol.Code;
-                tbCode.Text = sCode;
+                tbCode.Text = m_chart.CurrentSymbol.Code;
                 cbExchange.SelectedItem = Common.ExchangeCollection.GetExchange(m_chart.CurrentSymbol.ExchangeID);
             }            
         }
@@ -210,12 +209,12 @@ namespace ELRIVIK
 
         private void OnItemSelectionChanged(object sender, EventArgs e)
         {
-            ListViewItemSelectionChangedEventArgs ee =
+            ListViewItemSelectionChangedEventArgs selection =
                                             (ListViewItemSelectionChangedEventArgs)e;
 
-            if (ee.IsSelected)
+            if (selection.IsSelected)
             {
-                Common.WatchListItem item = (Common.WatchListItem)ee.Item.Tag;
+                Common.WatchListItem item = (Common.WatchListItem)selection.Item.Tag;
 
                 tbCode.Text = item.Symbol.Code;
                 cbExchange.SelectedItem = Common.ExchangeCollection.GetExchange(item.Symbol.ExchangeID);
@@ -419,8 +418,6 @@ namespace ELRIVIK
             {
                 if (dlg.ShowDialog() == DialogResult.OK)
                 {                
-                    ChartProperties chartProperties = new ChartProperties();
-
                     Common.WatchList group = new Common.WatchList(dlg.Value.Trim());
                     Program.WatchLists.Add(group);
                     AddWatchList(group);

@@ -277,14 +277,12 @@ namespace ELRIVIK.Common
 
 		protected override void OnInsertComplete( int index, object value )
 		{
-			WatchListReference watchlist = (WatchListReference) value;
 			OnListChanged( new ListChangedEventArgs( ListChangedType.ItemAdded, index ) );
 		}
 
 
 		protected override void OnRemoveComplete( int index, object value )
 		{
-			WatchListReference watchlist = (WatchListReference) value;
 			OnListChanged( new ListChangedEventArgs( ListChangedType.ItemDeleted, index ) );
 		}
 
@@ -293,16 +291,14 @@ namespace ELRIVIK.Common
 		{
 			if ( oldValue != newValue )
 			{
-				WatchListReference oldCust = (WatchListReference) oldValue;
-				WatchListReference newCust = (WatchListReference) newValue;
 				OnListChanged( new ListChangedEventArgs( ListChangedType.ItemChanged, index ) );
 			}
 		}
 
 
-		internal void WatchListReferenceChanged( WatchListReference cust )
+		internal void WatchListReferenceChanged( WatchListReference watchlist )
 		{
-			int index = List.IndexOf( cust );
+			int index = List.IndexOf( watchlist );
 			OnListChanged( new ListChangedEventArgs( ListChangedType.ItemChanged, index ) );
 		}
 
@@ -627,10 +623,10 @@ namespace ELRIVIK.Common
 
                 xmlRdr.Close();
 
-                foreach (WatchListItem watchlist in xmlList)
+                foreach (WatchListItem item in xmlList)
                 {
 
-                    this.m_items.Add(watchlist);
+                    this.m_items.Add(item);
                 }
                 return true;
 

@@ -81,8 +81,7 @@ namespace WelneZa.OnlineUtils.HelpBuilder
 
                     if (mi.Text == catagory)
                     {
-                        menu = mi;
-                        return menu;
+                        return mi;
                     }
                 }
             }           
